@@ -17,7 +17,9 @@ public class RMScriptTests
         return script.Log;
     }
 
-    private static string Scenario()
+    private static readonly string s_Scenario = WriteScenario();
+
+    private static string WriteScenario()
     {
         string strPath = Path.GetTempFileName();
         File.WriteAllText(strPath, "Auggie Auggie 1 120 80\nStartTower Tower 1 130 90\n");
@@ -34,7 +36,7 @@ public class RMScriptTests
     [Fact]
     public void MainPutsAuggieInStartArmyWithStanceAndObjective()
     {
-        List<string> log = Run(Scenario(), "QuestID=7");
+        List<string> log = Run(s_Scenario, "QuestID=7");
 
         string strArmy = log.Single(l => l.StartsWith("CreateArmy(1, P1_START_UNIT)")).Split("-> ")[1];
         string strAuggieDef = log.Single(l => l.StartsWith("Place(Auggie ")).Split(' ')[1].TrimEnd(':');
@@ -48,7 +50,7 @@ public class RMScriptTests
     [Fact]
     public void MainWithoutQuestIDOrScenarioFile()
     {
-        List<string> log = Run(Scenario());
+        List<string> log = Run(s_Scenario);
         Assert.DoesNotContain(log, l => l.Contains("_Complete_Objective_ALPINEADV"));
         Assert.Equal("SetStatusText(Done., 1)", log.Last());
 
@@ -64,7 +66,7 @@ public class RMScriptTests
     {
         Assert.Equal(new[] { $"TriggerEffect_QuestVarSet(GT_PlayerTier, {nTier})", $"TriggerEffect_SetProtoUnitValue(Nugget, Hitpoints, {strHp})",
             $"TriggerEffect_SetProtoUnitValue(Nugget, MeleeDPS, {strMelee})", $"TriggerEffect_SetProtoUnitValue(Nugget, RangedDPS, {strRanged})" },
-            Trigger(Run(Scenario(), strLevel), "UtilsGT_"));
+            Trigger(Run(s_Scenario, strLevel), "UtilsGT_"));
     }
 
     [Fact]
@@ -72,6 +74,6 @@ public class RMScriptTests
     {
         int[] nTechs = { 74, 0, 1, 2, 113, 110, 111, 112, 780, 773, 774, 775, 833, 830, 831, 832 };
         Assert.Equal(new[] { "TriggerCondition_Timer(0)" }.Concat(nTechs.Select(n => $"TriggerEffect_SetTechStatus(1, {n}, 2)")),
-            Trigger(Run(Scenario()), "UtilsCH_"));
+            Trigger(Run(s_Scenario), "UtilsCH_"));
     }
 }
