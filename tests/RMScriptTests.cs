@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Xunit;
 
 public class RMScriptTests
@@ -75,5 +76,16 @@ public class RMScriptTests
         int[] nTechs = { 74, 0, 1, 2, 113, 110, 111, 112, 780, 773, 774, 775, 833, 830, 831, 832 };
         Assert.Equal(new[] { "TriggerCondition_Timer(0)" }.Concat(nTechs.Select(n => $"TriggerEffect_SetTechStatus(1, {n}, 2)")),
             Trigger(Run(s_Scenario), "UtilsCH_"));
+    }
+
+    [Fact]
+    public void CampInAreaMoveFiresForcedArmyLoop()
+    {
+        RMScript script = new RMScript();
+        typeof(RMScript).GetMethod("Core_MakeCampInArea", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(script,
+            new object[] { 2, "Camp", "Wolf", 0f, 30f, "target", true, new Class("camps"), new Area(), 0f, 0f, null, 0f, 0f, false, null, 0, -1 });
+        string strLoop = script.Log.Single(l => l.StartsWith("CreateTrigger(UtilsCA_CAMPA_1001_TRIGGER_LOOP")).Split("-> ")[1];
+        string strArmy = script.Log.Single(l => l.StartsWith("CreateArmy(2, UtilsCA_CAMPA_1001_ARMY_DEPLOY)")).Split("-> ")[1];
+        Assert.Equal(new[] { $"TriggerEffect_ArmyMove(2, {strArmy}, target, true, {strLoop})" }, Trigger(script.Log, "UtilsCA_CAMPA_1001_TRIGGER_MOVE"));
     }
 }

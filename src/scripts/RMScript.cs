@@ -16,7 +16,7 @@ public partial class RMScript : RandomMap
         string displayStrings = "true";
         string triggerFactoryLoc = null;
 
-        int nTriggerMove = -1, nTriggerSpawn = -1, nTriggerMoveArmy = -1;
+        int nTriggerLoop = -1, nTriggerMove = -1, nTriggerSpawn = -1, nTriggerMoveArmy = -1;
 
         int nSpawnArmyID = nPredefinedArmyID;
         if (nSpawnArmyID == -1) {
@@ -54,13 +54,13 @@ public partial class RMScript : RandomMap
         {
             if (bForceArmy)
             {
-                CreateTrigger(strTriggerGroup + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+                nTriggerLoop = CreateTrigger(strTriggerGroup + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
                 TriggerCondition_Timer(19.0f); // anticipate global timer
                 TriggerEffect_ArmyMove(playerID, nSpawnArmyID, strTargetLoc, "true");
             }
 
             nTriggerMove = CreateTrigger(strTriggerGroup + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
-            TriggerEffect_ArmyMove(playerID, nSpawnArmyID, strTargetLoc, "true");
+            TriggerEffect_ArmyMove(playerID, nSpawnArmyID, strTargetLoc, "true", nTriggerLoop);
         }
 
         nTriggerSpawn = CreateTrigger(strTriggerGroup + m_CurrentCampIndex + "_TRIGGER_SPAWN", true, false, true);
