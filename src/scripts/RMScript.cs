@@ -77,7 +77,7 @@ public partial class RMScript : RandomMap
         {
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 		TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
         TriggerEffect_ArmyDeploy(playerID, nSpawnArmyID, strDeployUnit, triggerFactoryLoc, 1, displayStrings);
@@ -185,7 +185,7 @@ public partial class RMScript : RandomMap
         {
             TriggerCondition_QuestVarCheck(strReqQuestVar, "==", 0);
         }
-		TriggerCondition_PlayerPopulation(playerID, "<", 180);
+		TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 		TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
         TriggerEffect_ArmyDeploy(playerID, nSpawnArmyID, strDeployUnit, triggerFactoryLoc, 1, displayStrings);
